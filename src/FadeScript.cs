@@ -1,0 +1,141 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Reveals the sprite one pixel at a time by painting it out, either at random or scanning from a
+/// corner.
+/// </summary>
+public class FadeScript : MonoBehaviour
+{
+
+    List<Vector2> arrayTex;
+    public Texture2D myTexture;
+    public SpriteRenderer myRenderer;
+    int rHeight, rWidth;
+    List<int> lines;
+    int[,] filledItems;
+    bool goiaba = false;
+    int indexItems = 0;
+    public bool fadeEnd = false;
+
+   
+    // Start is called before the first frame update
+    void Start()
+    {
+        myRenderer = GetComponent<SpriteRenderer>();
+        myTexture = myRenderer.sprite.texture;
+        arrayTex = new List<Vector2>();
+        for (int x = 0; x < myTexture.height; x ++)
+        {
+            for (int y = 0; y < myTexture.width; y ++)
+            {
+                arrayTex.Add(new Vector2(x,y));
+                // The sprite texture is painted black up front and written in place, so the
+                // texture must be readable.
+                myTexture.SetPixel(x, y, new Color(0,0,0,255));
+               
+            }
+        }
+        rHeight = myTexture.height;
+        rWidth = myTexture.width;
+
+        lines = new List<int>();
+        filledItems = new int[rHeight, rWidth];
+    }
+
+    void Update()
+    {
+        Debug.Log(arrayTex.Count);
+    }
+
+    public void RandomFade() {
+        if (arrayTex.Count > 0){
+            // Range's upper bound is exclusive for ints, so the last listed pixel is never picked
+            // while more than one remains.
+            int indexa = Random.Range(0, arrayTex.Count - 1);
+            myTexture.SetPixel(System.Convert.ToInt32(arrayTex[indexa].x), System.Convert.ToInt32(arrayTex[indexa].y), new Color(0,255,0,0));
+            myTexture.Apply();
+            arrayTex.RemoveAt(indexa);
+            StartCoroutine(KeepFading(0.01f));    
+        }
+    }
+
+    public void FadefromCorner() {
+        // Once every cell is marked, fadeEnd latches true and later calls do nothing.
+        if (AllFilled() && !fadeEnd) {
+            fadeEnd = true;
+        }
+        // goiaba blocks a new pixel until KeepFading clears it, so pixels appear at most one per
+        // 0.02 s however often this is called.
+        if(!goiaba && !fadeEnd) {
+            if (arrayTex.Count > 0) {
+                int x = 0;
+                int y = 0;
+                int lineIndex = 0;
+                bool continuar = false;
+                while(!continuar) {
+                    if (y > rWidth - 1) {
+                        y = 0;
+                        indexItems ++;
+                    }
+                    if (indexItems > rHeight - 1) {
+                        continuar = true;
+                        indexItems = 0;
+                    }
+                    else if (filledItems[y, indexItems] == 0) {
+                        continuar = true;
+                        if (y == 0) {
+                            lineIndex = indexItems;
+                            indexItems = 0;
+                        }
+                        else {
+                            lineIndex = indexItems;
+                            indexItems ++;     
+                        }                   
+                    }
+                    else {
+                        y ++;
+                        if (y >= rWidth) {
+                            indexItems ++;
+                            y = 0;
+                        }
+                    }
+                }
+                // filledItems is indexed [y, line] here but sized [rHeight, rWidth], so the
+                // texture must be square.
+                if (y*rWidth < rHeight*rWidth){
+                    myTexture.SetPixel(y, lineIndex , new Color(0,255,0,0));
+                    filledItems[y, lineIndex] = -1;
+                    myTexture.Apply();
+                    StartCoroutine(KeepFading(0.02f));
+                    goiaba = true;
+                }
+            }
+        }
+    }
+
+
+
+    IEnumerator KeepFading(float seconds) {
+        yield return new WaitForSeconds (seconds);
+        goiaba = false;
+    }
+    /// <summary>
+    /// Scans the whole grid on every call, so its cost grows with width times height.
+    /// </summary>
+    bool AllFilled() {
+        bool k = true;
+        for (int i = 0; i < rHeight; i ++) {
+            for (int j = 0; j < rWidth; j ++) {
+                if(filledItems[i,j] == 0) {
+                    k = false;
+                }
+            }
+        }
+        return k;
+    }
+
+
+
+}

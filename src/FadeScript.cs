@@ -51,9 +51,7 @@ public class FadeScript : MonoBehaviour
 
     public void RandomFade() {
         if (arrayTex.Count > 0){
-            // Range's upper bound is exclusive for ints, so the last listed pixel is never picked
-            // while more than one remains.
-            int indexa = Random.Range(0, arrayTex.Count - 1);
+            int indexa = Random.Range(0, arrayTex.Count);
             myTexture.SetPixel(System.Convert.ToInt32(arrayTex[indexa].x), System.Convert.ToInt32(arrayTex[indexa].y), new Color(0,255,0,0));
             myTexture.Apply();
             arrayTex.RemoveAt(indexa);

@@ -39,7 +39,7 @@ static class Program
             else if (w[0] == "call" && (w.Length == 2 || w.Length == 3 && int.TryParse(w[2], out n)))
             {
                 if (!Targets(w[1]).Any()) Say("no script in this scene has " + w[1]);
-                else for (int i = 0; i < n && !Host.Quit; i++) Host.Step(() => Targets(w[1]).ToList().ForEach(t => t.m.Invoke(t.s, null)));
+                else for (int i = 0; i < n && !Host.Quit; i++) Host.Step(() => Array.ForEach(Targets(w[1]), t => t.m.Invoke(t.s, null)));
             }
             else if (w[0] == "show") Show();
             else Say("unknown command: " + line);

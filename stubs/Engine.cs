@@ -66,7 +66,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
 
         /// <summary>A new object joins the current scene.</summary>
-        public GameObject(string name = "GameObject")
+        public GameObject(string name)
         {
             this.name = name;
             AddComponent<Transform>();

@@ -221,7 +221,7 @@ namespace UnityEngine
 
         static void Each(string message) => Live<MonoBehaviour>().ForEach(s => Call(s, message));
 
-        static void Send(GameObject g, string message, object arg) => g.GetComponents<MonoBehaviour>().ToList().ForEach(s => Call(s, message, arg));
+        static void Send(GameObject g, string message, object arg) => Array.ForEach(g.GetComponents<MonoBehaviour>(), s => Call(s, message, arg));
 
         static void Both(BoxCollider2D a, BoxCollider2D b, string message)
         {
@@ -234,12 +234,13 @@ namespace UnityEngine
         static void Physics()
         {
             var cs = Live<BoxCollider2D>();
+            var boxes = cs.ConvertAll(c => c.Box());
             var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < cs.Count; i++)
                 for (int j = i + 1; j < cs.Count; j++)
                 {
                     var (a, b) = (cs[i], cs[j]);
-                    if (a.gameObject == b.gameObject || BoxCollider2D.Gap(a.Box(), b.Box()) > 0) continue;
+                    if (a.gameObject == b.gameObject || BoxCollider2D.Gap(boxes[i], boxes[j]) > 0) continue;
                     now.Add((a, b));
                     bool first = !touching.Contains((a, b));
                     if (a.isTrigger || b.isTrigger)

@@ -75,9 +75,9 @@ static class Program
         }
     }
 
-    /// <summary>Rows of the texture, '.' for a cleared pixel and '#' for one that shows.</summary>
+    /// <summary>Rows of the texture as shown, '.' for a cleared pixel and '#' for one that shows.</summary>
     static string Pixels(Texture2D t) => t == null ? "" : " pixels " + string.Join("/", Enumerable.Range(0, t.height)
-        .Select(y => string.Concat(Enumerable.Range(0, t.width).Select(x => t.GetPixel(x, y).a == 0 ? '.' : '#'))));
+        .Select(y => string.Concat(Enumerable.Range(0, t.width).Select(x => Host.Shown(t, x, y).a == 0 ? '.' : '#'))));
 
     static void Say(string text)
     {

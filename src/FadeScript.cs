@@ -26,9 +26,9 @@ public class FadeScript : MonoBehaviour
         myRenderer = GetComponent<SpriteRenderer>();
         myTexture = myRenderer.sprite.texture;
         arrayTex = new List<Vector2>();
-        for (int x = 0; x < myTexture.height; x ++)
+        for (int x = 0; x < myTexture.width; x ++)
         {
-            for (int y = 0; y < myTexture.width; y ++)
+            for (int y = 0; y < myTexture.height; y ++)
             {
                 arrayTex.Add(new Vector2(x,y));
                 // The sprite texture is painted black up front and written in place, so the
@@ -37,11 +37,12 @@ public class FadeScript : MonoBehaviour
                
             }
         }
+        myTexture.Apply();
         rHeight = myTexture.height;
         rWidth = myTexture.width;
 
         lines = new List<int>();
-        filledItems = new int[rHeight, rWidth];
+        filledItems = new int[rWidth, rHeight];
     }
 
     void Update()
@@ -100,9 +101,7 @@ public class FadeScript : MonoBehaviour
                         }
                     }
                 }
-                // filledItems is indexed [y, line] here but sized [rHeight, rWidth], so the
-                // texture must be square.
-                if (y*rWidth < rHeight*rWidth){
+                if (y*rHeight < rHeight*rWidth){
                     myTexture.SetPixel(y, lineIndex , new Color(0,255,0,0));
                     filledItems[y, lineIndex] = -1;
                     myTexture.Apply();
@@ -124,8 +123,8 @@ public class FadeScript : MonoBehaviour
     /// </summary>
     bool AllFilled() {
         bool k = true;
-        for (int i = 0; i < rHeight; i ++) {
-            for (int j = 0; j < rWidth; j ++) {
+        for (int i = 0; i < rWidth; i ++) {
+            for (int j = 0; j < rHeight; j ++) {
                 if(filledItems[i,j] == 0) {
                     k = false;
                 }

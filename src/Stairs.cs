@@ -30,11 +30,11 @@ public class Stairs : MonoBehaviour
     }
     void OnTriggerStay2D(Collider2D collision){
         if(collision.tag == "Player"){
-            gobject = collision.gameObject;
             // waitTeleport blocks further teleports during the 0.6 s wait, since this fires every
             // physics step.
             if(!waitTeleport && Input.GetAxis("Vertical" + collision.GetComponent<charControl>().player) <= -.5){
                 waitTeleport = true;
+                gobject = collision.gameObject;
                 StartCoroutine("setDestination");
             }
         }

@@ -12,6 +12,7 @@ public class charControl : MonoBehaviour
 
     KeyCode[] controls;
 
+    bool jumpPressed;
     float XVelocity;
     float YVelocity;
 
@@ -61,6 +62,7 @@ public class charControl : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Joystick1Button6)){
             SceneManager.LoadSceneAsync(0);
         }
+        jumpPressed |= Input.GetKeyDown(controls[0]) || Input.GetKeyDown(controls[2]);
         // Singing is blocked while in the air; each press spawns one wave on the side faced and
         // keeps singing for 0.2 s.
         if (Input.GetKeyDown(controls[1]) || Input.GetKeyDown(controls[3])){
@@ -93,8 +95,9 @@ public class charControl : MonoBehaviour
         else{
             anim.SetFloat("YVelocity",  -1f);
         }
-        // GetKeyDown is polled here in the physics step, so a press between steps can be missed.
-        if (Input.GetKeyDown(controls[0]) || Input.GetKeyDown(controls[2])){
+        // The jump key is read in Update and kept until this physics step takes it.
+        if (jumpPressed){
+            jumpPressed = false;
             if (anim.GetBool("Jumping") == false){
                 YVelocity = .03f;
                 anim.SetBool("Jumping", true);

@@ -83,17 +83,17 @@ namespace UnityEngine
         public Texture2D texture;
     }
 
+    /// <summary>GetPixel reads what SetPixel writes; the screen shows it once Apply uploads it.</summary>
     public class Texture2D : Object
     {
         readonly Color[,] pixels;
-        public Texture2D(int width, int height) => pixels = new Color[width, height];
+        internal Color[,] shown;
+        public Texture2D(int width, int height) => shown = (Color[,])(pixels = new Color[width, height]).Clone();
         public int width => pixels.GetLength(0);
         public int height => pixels.GetLength(1);
         public void SetPixel(int x, int y, Color color) => pixels[x, y] = color;
         public Color GetPixel(int x, int y) => pixels[x, y];
-
-        /// <summary>Nothing to upload: there is no graphics device, and GetPixel reads the pixels.</summary>
-        public void Apply() { }
+        public void Apply() => shown = (Color[,])pixels.Clone();
     }
 
     /// <summary>What the game's Resources folder holds, put there by the host.</summary>

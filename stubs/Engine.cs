@@ -144,7 +144,8 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    /// <summary>The host's side: scenes in build order, Resources, input, and one frame of 0.02 s.</summary>
+    /// <summary>The host's side: scenes in build order, Resources, input, a frame and what the screen
+    /// shows.</summary>
     public static class Host
     {
         internal const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -152,7 +153,11 @@ namespace UnityEngine
         public static readonly List<GameObject> Objects = new List<GameObject>();
         public static int Scene = -1;
         public static bool Quit;
-        internal static int frame, load = -1;
+        /// <summary>Seconds a frame takes; a fixed step of 0.02 s runs in each frame that reaches
+        /// its time, so none in some short frames.</summary>
+        public static double FrameTime = 0.02;
+        internal static double time;
+        internal static int fixedSteps, load = -1;
         internal static readonly List<GameObject> dying = new List<GameObject>();
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
@@ -162,6 +167,7 @@ namespace UnityEngine
 
         public static void Press(KeyCode key) => keys.Add(key);
         public static void SetAxis(string name, float value) => axes[name] = value;
+        public static Color Shown(Texture2D texture, int x, int y) => texture.shown[x, y];
 
         /// <summary>The prefab leaves the scene: only its copies run.</summary>
         public static void AddResource(string name, GameObject prefab)
@@ -174,14 +180,17 @@ namespace UnityEngine
         /// a UI button does</param>
         public static void Step(Action duringUpdate = null)
         {
-            frame++;
+            time += FrameTime;
             foreach (var s in Live<MonoBehaviour>().Where(s => !s.started))
             {
                 s.started = true;
                 Call(s, "Start");
             }
-            Each("FixedUpdate");
-            Physics();
+            for (; (fixedSteps + 1) * 0.02 <= time + 1e-6; fixedSteps++)
+            {
+                Each("FixedUpdate");
+                Physics();
+            }
             Each("Update");
             duringUpdate?.Invoke();
             routines.RemoveAll(r => !r.owner || !r.owner.gameObject.activeInHierarchy);

@@ -64,7 +64,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time => Host.frame * 0.02f;
+        public static float time => (float)Host.time;
     }
 
     /// <summary>A key is down in the one frame after the host presses it; an axis holds what the

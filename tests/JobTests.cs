@@ -13,6 +13,7 @@ public class JobTests
 
     static void Load(int scene)
     {
+        Host.FrameTime = 0.02;
         foreach (var axis in new[] { "Horizontal1", "Vertical1", "Horizontal2", "Vertical2" }) Host.SetAxis(axis, 0);
         SceneManager.LoadSceneAsync(scene);
         Host.Step();
@@ -69,7 +70,7 @@ public class JobTests
     }
 
     static int Cleared(Texture2D t) =>
-        Enumerable.Range(0, t.width).Sum(x => Enumerable.Range(0, t.height).Count(y => t.GetPixel(x, y).a == 0));
+        Enumerable.Range(0, t.width).Sum(x => Enumerable.Range(0, t.height).Count(y => Host.Shown(t, x, y).a == 0));
 
     [Fact]
     public void MenuButtonsLoadTheirScenesAndQuitEndsThePlay()
@@ -114,6 +115,17 @@ public class JobTests
         Assert.InRange(p1.position.y, -1.26f, -1.2f);
         Assert.InRange(p2.position.y, -1.26f, -1.2f);
         Assert.False(Find<Animator>("Player1").GetBool("Jumping"));
+
+        Host.FrameTime = 0.01;
+        for (int shift = 0; shift < 2; shift++)
+        {
+            Run(shift);
+            var y = p1.position.y;
+            Press(KeyCode.A);
+            Run(3);
+            Assert.True(p1.position.y > y + 0.02f);
+            Run(200);
+        }
     }
 
     [Fact]
@@ -251,15 +263,20 @@ public class JobTests
         Load(1);
         var p = Player1;
         var cam = Find("Main Camera").transform;
+        var p2 = Find("Player2").transform;
+        Host.SetAxis("Horizontal2", 1);
         Walk(1, () => p.position.x >= 1.4f);
         var x = p.position.x;
         Host.SetAxis("Vertical1", -1);
+        Host.SetAxis("Horizontal2", -1);
         Run(25);
         Assert.Equal(x, p.position.x);
+        Host.SetAxis("Horizontal2", 0);
         Run(6);
         Assert.Equal(1.0f, p.position.x, 3);
         Assert.Equal(2.01f, p.position.y, 3);
         Assert.Equal(3.26f, cam.position.y, 3);
+        Assert.Equal(-1.25f, p2.position.y, 2);
 
         Host.SetAxis("Vertical1", 0);
         Walk(-1, () => p.position.x <= 0.4f);
@@ -327,6 +344,7 @@ public class JobTests
         {
             Load(2);
             var fade = Find<FadeScript>("Fade");
+            Assert.Equal(0, Cleared(fade.myTexture));
             for (int i = 0; i < 15; i++) Host.Step(fade.RandomFade);
             Assert.Equal(15, Cleared(fade.myTexture));
             lastPicked = fade.myTexture.GetPixel(3, 3).a == 0;

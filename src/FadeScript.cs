@@ -15,7 +15,7 @@ public class FadeScript : MonoBehaviour
     int rHeight, rWidth;
     List<int> lines;
     int[,] filledItems;
-    bool goiaba = false;
+    bool fadeWaiting = false;
     int indexItems = 0;
     public bool fadeEnd = false;
 
@@ -52,10 +52,10 @@ public class FadeScript : MonoBehaviour
 
     public void RandomFade() {
         if (arrayTex.Count > 0){
-            int indexa = Random.Range(0, arrayTex.Count);
-            myTexture.SetPixel(System.Convert.ToInt32(arrayTex[indexa].x), System.Convert.ToInt32(arrayTex[indexa].y), new Color(0,255,0,0));
+            int index = Random.Range(0, arrayTex.Count);
+            myTexture.SetPixel(System.Convert.ToInt32(arrayTex[index].x), System.Convert.ToInt32(arrayTex[index].y), new Color(0,255,0,0));
             myTexture.Apply();
-            arrayTex.RemoveAt(indexa);
+            arrayTex.RemoveAt(index);
             StartCoroutine(KeepFading(0.01f));    
         }
     }
@@ -65,25 +65,25 @@ public class FadeScript : MonoBehaviour
         if (AllFilled() && !fadeEnd) {
             fadeEnd = true;
         }
-        // goiaba blocks a new pixel until KeepFading clears it, so pixels appear at most one per
-        // 0.02 s however often this is called.
-        if(!goiaba && !fadeEnd) {
+        // fadeWaiting blocks a new pixel until KeepFading clears it, so pixels appear at most one
+        // per 0.02 s however often this is called.
+        if(!fadeWaiting && !fadeEnd) {
             if (arrayTex.Count > 0) {
                 int x = 0;
                 int y = 0;
                 int lineIndex = 0;
-                bool continuar = false;
-                while(!continuar) {
+                bool done = false;
+                while(!done) {
                     if (y > rWidth - 1) {
                         y = 0;
                         indexItems ++;
                     }
                     if (indexItems > rHeight - 1) {
-                        continuar = true;
+                        done = true;
                         indexItems = 0;
                     }
                     else if (filledItems[y, indexItems] == 0) {
-                        continuar = true;
+                        done = true;
                         if (y == 0) {
                             lineIndex = indexItems;
                             indexItems = 0;
@@ -106,7 +106,7 @@ public class FadeScript : MonoBehaviour
                     filledItems[y, lineIndex] = -1;
                     myTexture.Apply();
                     StartCoroutine(KeepFading(0.02f));
-                    goiaba = true;
+                    fadeWaiting = true;
                 }
             }
         }
@@ -116,21 +116,21 @@ public class FadeScript : MonoBehaviour
 
     IEnumerator KeepFading(float seconds) {
         yield return new WaitForSeconds (seconds);
-        goiaba = false;
+        fadeWaiting = false;
     }
     /// <summary>
     /// Scans the whole grid on every call, so its cost grows with width times height.
     /// </summary>
     bool AllFilled() {
-        bool k = true;
+        bool filled = true;
         for (int i = 0; i < rWidth; i ++) {
             for (int j = 0; j < rHeight; j ++) {
                 if(filledItems[i,j] == 0) {
-                    k = false;
+                    filled = false;
                 }
             }
         }
-        return k;
+        return filled;
     }
 
 

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class CameraLogic : MonoBehaviour
 {
-    private bool left, up;
+    private bool onRightScreen, up;
     private float newXlocation;
 
     public GameObject player;
@@ -42,20 +42,20 @@ public class CameraLogic : MonoBehaviour
     void OnCollisionEnter2D(Collision2D collision){
         if (collision.transform.tag == "Player"){
 
-            if (collision.transform.position.x > transform.gameObject.transform.position.x){
-                if(left == false){
-                    transform.gameObject.transform.position = new Vector3(4.7f, transform.gameObject.transform.position.y, -10);
+            if (collision.transform.position.x > transform.position.x){
+                if(onRightScreen == false){
+                    transform.position = new Vector3(4.7f, transform.position.y, -10);
                     // Nudging the player 0.4 units across keeps it from touching the edge collider
                     // again and flipping straight back.
                     collision.transform.position = new Vector3 (collision.transform.position.x + 0.4f, collision.transform.position.y, collision.transform.position.z);    
-                    left = true;
+                    onRightScreen = true;
                 }
             }
             else{
-                if(left == true){
-                    transform.gameObject.transform.position = new Vector3(0, transform.gameObject.transform.position.y, -10);
+                if(onRightScreen == true){
+                    transform.position = new Vector3(0, transform.position.y, -10);
                     collision.transform.position = new Vector3 (collision.transform.position.x - 0.4f, collision.transform.position.y, collision.transform.position.z);   
-                    left = false;
+                    onRightScreen = false;
                 }
             }
         }

@@ -13,7 +13,7 @@ public class Stairs : MonoBehaviour
     public GameObject camera;
     public string direction;
 
-    GameObject gobject;
+    GameObject teleportedPlayer;
 
     bool waitTeleport;
 
@@ -34,7 +34,7 @@ public class Stairs : MonoBehaviour
             // physics step.
             if(!waitTeleport && Input.GetAxis("Vertical" + collision.GetComponent<charControl>().player) <= -.5){
                 waitTeleport = true;
-                gobject = collision.gameObject;
+                teleportedPlayer = collision.gameObject;
                 StartCoroutine("setDestination");
             }
         }
@@ -42,7 +42,7 @@ public class Stairs : MonoBehaviour
     IEnumerator setDestination(){
         yield return new WaitForSeconds(.6f);
         // Drops the player 0.25 below the target point.
-        gobject.transform.position = new Vector2(destino.position.x, destino.position.y - .25f);
+        teleportedPlayer.transform.position = new Vector2(destino.position.x, destino.position.y - .25f);
         if(camera != null)
         {
             if (direction == "Up")

@@ -147,11 +147,10 @@ public class charControl : MonoBehaviour
         aud.GetOutputData(data, 0);
 
         foreach(float s in data){
-            float i = s;
-            a += Mathf.Abs(i);
+            a += Mathf.Abs(s);
         }
 
-        return a/256;
+        return a/data.Length;
     }
     /// <summary>
     /// Picked keys are hidden instead of destroyed so DoorDisable can still read their tags.
